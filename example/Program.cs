@@ -42,30 +42,30 @@ namespace IXVEVO.InstallConfig.CSI.Example
                 localizationInfo, new LaunchActionItemResolver(localizationInfo));
 
             Console.WriteLine("Product: " + Describe(config.ProductInfo));
-            PrintLaunchItems("  Product launch item", config.ProductInfo.ProductLaunchActionItems);
-            PrintLaunchItems("  Post-install automatic", config.ProductInfo.PimAutomaticLaunchActionItems);
-            PrintLaunchItems("  Post-install button", config.ProductInfo.PimButtonLaunchActionItems);
-            PrintLaunchItems("  Post-install check box", config.ProductInfo.PimCheckBoxLaunchActionItems);
+            PrintEach("  Product launch item", config.ProductInfo.ProductLaunchActionItems);
+            PrintEach("  Post-install automatic", config.ProductInfo.PimAutomaticLaunchActionItems);
+            PrintEach("  Post-install button", config.ProductInfo.PimButtonLaunchActionItems);
+            PrintEach("  Post-install check box", config.ProductInfo.PimCheckBoxLaunchActionItems);
             Console.WriteLine("Installation: " + Describe(config.InstallationInfo));
-            PrintLaunchItems("  EULA", new[] { config.InstallationInfo.EulaLaunchItem });
-            PrintLaunchItems("  FiViSpy info", new[] { config.InstallationInfo.FiViSpiInfoLaunchItem });
-            PrintLaunchItems("  Internet info", new[] { config.InstallationInfo.InternetInfoLaunchItem });
-            PrintLaunchItems("  Help", config.InstallationInfo.HelpLaunchItems);
+            PrintEach("  EULA", new[] { config.InstallationInfo.EulaLaunchItem });
+            PrintEach("  FiViSpy info", new[] { config.InstallationInfo.FiViSpiInfoLaunchItem });
+            PrintEach("  Internet info", new[] { config.InstallationInfo.InternetInfoLaunchItem });
+            PrintEach("  Help", config.InstallationInfo.HelpLaunchItems);
             Console.WriteLine("Languages: " + string.Join(", ", config.SupportedLanguages));
             foreach (SystemConditionItem condition in config.SystemConditionItems)
             {
                 Console.WriteLine("System condition: " + Describe(condition) + " -> holds here: " + conditionChecker.EvaluateExpression(condition.Name));
             }
-            PrintCheckConditions("Block", config.SystemCheckConditions.BlockCondtions);
-            PrintCheckConditions("Supported", config.SystemCheckConditions.SupportedConditions);
-            PrintCheckConditions("Minimum only", config.SystemCheckConditions.MinimumOnlyConditions);
+            PrintEach("Block check condition", config.SystemCheckConditions.BlockCondtions);
+            PrintEach("Supported check condition", config.SystemCheckConditions.SupportedConditions);
+            PrintEach("Minimum only check condition", config.SystemCheckConditions.MinimumOnlyConditions);
             foreach (NavigationPageItem page in config.NavPageItems)
             {
                 Console.WriteLine("Nav page: " + page.Name + " (" + page.NameLoc + ")");
-                PrintLaunchItems("  Launch item", page.LaunchItems);
+                PrintEach("  Launch item", page.LaunchItems);
             }
-            config.ConnectionItems.ForEach(connection => Console.WriteLine("Connection: " + Describe(connection)));
-            config.PDUEngineItems.ForEach(engine => Console.WriteLine("PDU engine: " + Describe(engine)));
+            PrintEach("Connection", config.ConnectionItems);
+            PrintEach("PDU engine", config.PDUEngineItems);
             foreach (PDUItem pdu in config.PDUItems)
             {
                 PrintPDUItem(pdu);
@@ -103,10 +103,7 @@ namespace IXVEVO.InstallConfig.CSI.Example
 
             InstallDataXML record = installData.Deserialize(installData.InstallDataFileName);
             Console.WriteLine("Last install: " + Describe(record.LastInstall));
-            foreach (InstallDataNode earlier in record.Install ?? new InstallDataNode[0])
-            {
-                Console.WriteLine("Earlier install: " + Describe(earlier));
-            }
+            PrintEach("Earlier install", record.Install);
         }
 
         private static void PrintPDUItem(PDUItem pdu)
@@ -114,34 +111,18 @@ namespace IXVEVO.InstallConfig.CSI.Example
             Console.WriteLine("PDU item: " + Describe(pdu));
             InstallablePDUElements elements = (InstallablePDUElements)pdu.PDUElements;
             Console.WriteLine("  Elements: " + Describe(elements));
-            PrintActions("PrepareToInstall", elements.PrepareToInstallActions);
-            PrintActions("Install", elements.InstallActions);
-            PrintActions("Finish", elements.FinishActions);
-            PrintActions("PostInstall", elements.PostInstallActions);
-            PrintActions("Uninstall", elements.UninstallActions);
+            PrintEach("  PrepareToInstall action", elements.PrepareToInstallActions);
+            PrintEach("  Install action", elements.InstallActions);
+            PrintEach("  Finish action", elements.FinishActions);
+            PrintEach("  PostInstall action", elements.PostInstallActions);
+            PrintEach("  Uninstall action", elements.UninstallActions);
         }
 
-        private static void PrintActions(string kind, List<PDUEngineActionItem> actions)
+        private static void PrintEach(string label, IEnumerable items)
         {
-            foreach (PDUEngineActionItem action in actions ?? new List<PDUEngineActionItem>())
-            {
-                Console.WriteLine("  " + kind + " action: " + Describe(action));
-            }
-        }
-
-        private static void PrintLaunchItems(string label, IEnumerable<LaunchActionItem> items)
-        {
-            foreach (LaunchActionItem item in items ?? new LaunchActionItem[0])
+            foreach (object item in items ?? new object[0])
             {
                 Console.WriteLine(label + ": " + Describe(item));
-            }
-        }
-
-        private static void PrintCheckConditions(string kind, List<SystemCheckConditionItem> conditions)
-        {
-            foreach (SystemCheckConditionItem condition in conditions ?? new List<SystemCheckConditionItem>())
-            {
-                Console.WriteLine(kind + " check condition: " + Describe(condition));
             }
         }
 
