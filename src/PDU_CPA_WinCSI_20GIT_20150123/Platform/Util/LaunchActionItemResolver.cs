@@ -114,7 +114,8 @@ namespace IXVEVO.InstallConfig.CSI
             {
                 return null;
             }
-            string countryString = cultureParts[1].ToLowerInvariant();
+            // Skip a script subtag (as in sr-Latn-RS): the region follows it
+            string countryString = cultureParts[cultureParts[1].Length == 4 && cultureParts.Length > 2 ? 2 : 1].ToLowerInvariant();
 
             return countryString;
         }

@@ -224,6 +224,8 @@ namespace IXVEVO.InstallConfig.CSI
         {
             m_logger.LogInfo("Refreshing Localized Strings.  Requires re-initializing some members of this class.", 
                 LogCat.InstallerConfigXMLSerialization);
+            PopulateProductInfo(m_installerConfigXML);
+            PopulateInstallationInfo(m_installerConfigXML);
             PopulateNavPageItems(m_installerConfigXML);
             PopulatePDUItems(m_installerConfigXML);
         }
